@@ -7,7 +7,6 @@ using System.Collections.Generic;
 /// Flat, Gradual, Sharp and Spin add nextRotation to each tile. Increasing eases toward a target.
 /// Reverse and Funnel follow a sine over their length. Loop adds a fixed pitch per tile.
 /// </summary>
-public enum RoadType { Flat, Gradual, Sharp, Increasing, Reverse, Spin, Loop, Funnel }
 
 public class RoadManager : MonoBehaviour
 {
