@@ -45,5 +45,6 @@ public static class StatManager {
 	}
 	
 	public static void ResetCarsPassed() {
+		carsPassed = 0;
 	}
 }
