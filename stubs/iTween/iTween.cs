@@ -32,12 +32,13 @@ public class iTween : MonoBehaviour
 		return table;
 	}
 
-	// A new tween replaces a running one of the same kind on the same object.
+	// A new tween replaces a running one of the same kind on the same object; value tweens
+	// run side by side.
 	static iTween Launch(GameObject target, string kind, Hashtable args)
 	{
 		foreach (iTween old in target.GetComponents<iTween>())
 		{
-			if (old.kind == kind)
+			if (old.kind == kind && kind != "value")
 			{
 				old.done = true;
 				Destroy(old);
