@@ -77,7 +77,10 @@ public class iTween : MonoBehaviour
 		}
 		elapsed += Time.deltaTime;
 		float f = time <= 0 ? 1f : Mathf.Clamp01(elapsed / time);
-		apply(Ease(reverse ? 1 - f : f));
+		if (apply != null)
+		{
+			apply(Ease(reverse ? 1 - f : f));
+		}
 		if (f < 1)
 		{
 			return;
