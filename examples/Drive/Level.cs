@@ -80,7 +80,12 @@ public static class Level
 	/// <summary>Builds the level and returns its DrivingManager.</summary>
 	public static DrivingManager Build()
 	{
-		DrivingManager manager = Add<DrivingManager>("Player");
+		return Build<DrivingManager>();
+	}
+
+	public static T Build<T>() where T : DrivingManager
+	{
+		T manager = Add<T>("Player");
 		manager.gameObject.AddComponent<Collider>();
 		manager.NextScene = "Level2";
 		manager.GoalDistance = 600;
