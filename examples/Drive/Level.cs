@@ -38,6 +38,19 @@ public static class Level
 		return component;
 	}
 
+	// A road tile 6 wide and 10 long.
+	public static Road RoadPrefab()
+	{
+		Road road = Prefab<Road>("Road");
+		road.fadeInSpeed = 2;
+		road.deathDelay = 0.5f;
+		road.deathDuration = 0.5f;
+		road.floatSpeed = 1;
+		Add<MeshRenderer>("Mesh", road.transform).bounds = new Bounds(Vector3.zero, new Vector3(6, 0.2f, 10));
+		Host.MarkPrefab(road.gameObject);
+		return road;
+	}
+
 	public static TextingInterface Phone(DrivingManager manager)
 	{
 		TouchTarget button = Add<TouchTarget>("Button");
@@ -106,14 +119,8 @@ public static class Level
 			manager.RoadBehaviors.Add(new RoadBehavior { type = type, weight = type == RoadType.Flat ? 3 : 1 });
 		}
 
-		Road road = Prefab<Road>("Road");
-		road.fadeInSpeed = 2;
-		road.deathDelay = 0.5f;
-		road.deathDuration = 0.5f;
-		road.floatSpeed = 1;
-		manager.roadRenderer = Add<MeshRenderer>("Mesh", road.transform);
-		manager.roadRenderer.bounds = new Bounds(Vector3.zero, new Vector3(6, 0.2f, 10));
-		manager.roadPreFab = road;
+		manager.roadPreFab = RoadPrefab();
+		manager.roadRenderer = manager.roadPreFab.transform.GetChild(0).GetComponent<MeshRenderer>();
 		manager.carPreFab = Prefab<NPCCar>("RobotCar");
 		manager.carPreFab.gameObject.AddComponent<Rigidbody>();
 		manager.carPreFab.speed = 3;
