@@ -16,6 +16,8 @@ public static class Program
 	public static void Main()
 	{
 		Host.Reset();
+		// A fixed seed, so that a script of commands plays the same every time.
+		UnityEngine.Random.InitState(1);
 		Host.RegisterScene("Driving", () => Level.Build());
 		Application.LoadLevel("Driving");
 		Host.Frame(Step);
