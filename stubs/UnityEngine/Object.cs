@@ -93,7 +93,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool isPrefab, keepOnLoad;
 		public bool activeSelf { get; internal set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;

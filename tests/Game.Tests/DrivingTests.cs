@@ -37,9 +37,7 @@ public class DrivingTests : Scene
 	public void ThePlayerAdvancesTileByTileAndTilesPastTheEighthDieWithTheirCar()
 	{
 		Host.Frame(1f / 30f);
-		NPCCar car = manager.CreateRobotCar(manager.currentRoad);
-		car.BindToRoad(manager.currentRoad);
-		car.manager = manager;
+		NPCCar car = Car(manager, manager.currentRoad);
 		List<Road> passed = new List<Road>();
 		while (passed.Count < 12)
 		{
@@ -51,6 +49,7 @@ public class DrivingTests : Scene
 		}
 		Assert.True(manager.playerLocalPosition <= manager.roadLength);
 		Assert.True(Vector3.Distance(manager.gameCamera.transform.position, manager.currentRoad.transform.position + manager.currentRoad.transform.forward * manager.playerLocalPosition + new Vector3(0, 1, 0)) < 0.01f);
+		Assert.Equal(0.3f + 0.7f * manager.playerCurrentSpeed / manager.playerMaxSpeed, manager.gameCamera.backgroundColor.r, 2);
 		Assert.True(StatManager.carsPassed > 0);
 		Run(1.5f);
 		Assert.True(passed[0] == null && passed[1] == null && car == null);
@@ -142,9 +141,7 @@ public class DrivingTests : Scene
 	public void ACarHitBumpsToAnotherLaneAndWithNoLivesLeftCrashes()
 	{
 		Host.Frame(1f / 30f);
-		NPCCar car = manager.CreateRobotCar(manager.nextRoad);
-		car.BindToRoad(manager.nextRoad);
-		car.manager = manager;
+		NPCCar car = Car(manager, manager.nextRoad);
 		car.xOffset = 0;
 		Host.Collide(manager.PlayerBumper.gameObject, car.GetComponent<Rigidbody>(), car.transform.position);
 		Run(0.6f);
@@ -163,9 +160,7 @@ public class DrivingTests : Scene
 	{
 		Host.Frame(1f / 30f);
 		Road road = Ahead()[8];
-		NPCCar car = manager.CreateRobotCar(road);
-		car.BindToRoad(road);
-		car.manager = manager;
+		NPCCar car = Car(manager, road);
 		Run(4f);
 		Assert.Same(manager.GetRoadInFront(road), car.boundRoad);
 		Assert.Same(car.gameObject, car.boundRoad.GetAttachedGameObject());
@@ -230,6 +225,7 @@ public class DrivingTests : Scene
 		Assert.Null(GameObject.Find("MusicManager"));
 		Assert.Null(GameObject.Find("Mute"));
 		Assert.False(manager.GetComponent<Collider>().enabled);
+		Assert.Equal(new Vector3(-2, 1.5f, -1), manager.gameCamera.transform.position);
 		Run(1.5f);
 		GameObject carMesh = GameObject.Find("car_mesh");
 		GameObject flames = GameObject.Find("Flames");

@@ -82,9 +82,7 @@ public class MechTests : Scene
 		foreach (float[] power in new[] { new float[] { 30, 25 }, new float[] { 8, 4 } })
 		{
 			Road road = manager.GetRoadInFront(manager.nextRoad);
-			NPCCar car = manager.CreateRobotCar(road);
-			car.BindToRoad(road);
-			car.manager = manager;
+			NPCCar car = Car(manager, road);
 			Assert.InRange(car.xOffset, -4, 4);
 			StatManager.powerUp = power[0];
 			Host.Collide(manager.gameObject, car.GetComponent<Rigidbody>(), car.transform.position);

@@ -79,7 +79,9 @@ public class PhoneTests : Scene
 		Assert.Equal(Color.yellow.g, Colour(path[0]).g, 3);
 		Assert.Same(path[0].beginImage, path[0].image.TargetRenderer.sprite);
 		Assert.Same(path[3].endImage, path[3].image.TargetRenderer.sprite);
+		Assert.Contains(path[1].image.TargetRenderer.sprite, path[1].image.Images);
 		Send();
+		Assert.Equal(Color.green.g, Colour(path[0]).g, 2);
 		Assert.Equal(1, StatManager.textsSent);
 		Assert.Equal("i'm on the bridge", Host.Labels[1]);
 	}

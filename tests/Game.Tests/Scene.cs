@@ -24,6 +24,15 @@ public abstract class Scene
 		typeof(ConversationReader).GetField("_initialized", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 	}
 
+	// A robot car on the tile, driving along the road.
+	protected static NPCCar Car(DrivingManager manager, Road road)
+	{
+		NPCCar car = manager.CreateRobotCar(road);
+		car.BindToRoad(road);
+		car.manager = manager;
+		return car;
+	}
+
 	protected static void Run(float seconds)
 	{
 		Host.Run(seconds);

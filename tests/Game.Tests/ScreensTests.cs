@@ -47,6 +47,20 @@ public class ScreensTests : Scene
 	}
 
 	[Fact]
+	public void SilencedSourcesStayMuteAndPersistentObjectsOutliveALoad()
+	{
+		AudioSource source = Level.Add<AudioSource>("Engine");
+		source.gameObject.AddComponent<SilenceAudioSourceOnWake>().Source = source;
+		GameObject kept = Level.Add<PersistAcrossScenes>("Kept").gameObject;
+		Host.Frame(1f / 30f);
+		Assert.True(source.mute);
+		Application.LoadLevel("Title");
+		Host.Frame(1f / 30f);
+		Assert.True(source == null);
+		Assert.Same(kept, GameObject.Find("Kept"));
+	}
+
+	[Fact]
 	public void ScoresForTheStoryAndEndlessModeAndResetKeepsTheLastScore()
 	{
 		StatManager.textsSent = 3;
