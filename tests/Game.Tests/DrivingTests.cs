@@ -34,10 +34,11 @@ public class DrivingTests : Scene
 	}
 
 	[Fact]
-	public void ThePlayerAdvancesTileByTileAndTilesPastTheEighthDieWithTheirCar()
+	public void ThePlayerAdvancesTileByTileCarsComeByFrequencyAndTilesPastTheEighthDieWithTheirCar()
 	{
 		Host.Frame(1f / 30f);
 		NPCCar car = Car(manager, manager.currentRoad);
+		manager.CarFrequency = 20;
 		List<Road> passed = new List<Road>();
 		while (passed.Count < 12)
 		{
@@ -54,7 +55,9 @@ public class DrivingTests : Scene
 		Run(1.5f);
 		Assert.True(passed[0] == null && passed[1] == null && car == null);
 		Assert.True(passed[5] != null);
-		Assert.Equal(Ahead().Count, manager.initialRoadLength);
+		List<Road> ahead = Ahead();
+		Assert.Equal(manager.initialRoadLength, ahead.Count);
+		Assert.True(ahead[ahead.Count - 1].GetAttachedGameObject() && ahead[ahead.Count - 2].GetAttachedGameObject() && ahead[ahead.Count - 3].GetAttachedGameObject());
 	}
 
 	[Fact]

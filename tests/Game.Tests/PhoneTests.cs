@@ -101,14 +101,18 @@ public class PhoneTests : Scene
 	}
 
 	[Fact]
-	public void TheNextConversationComesFromTheReaderAndAPercentSignBeginsMechMode()
+	public void TheNextConversationComesFromTheReaderWaitsForItsWAndAPercentSignBeginsMechMode()
 	{
 		phone.MechButton = Level.Make("MechButton");
 		phone.FightMode = Level.Make("FightMode");
 		phone.MechButton.SetActive(false);
 		phone.FightMode.SetActive(false);
+		ConversationReader.QueueConversation(new[] { "*w!ready?", "%" });
 		PlayUntil(() => Host.Labels.Contains("bring it"));
-		ConversationReader.QueueConversation(new[] { "*ready?", "%" });
+		Run(5f);
+		Assert.DoesNotContain("ready?", Host.Labels);
+		Run(1.5f);
+		Assert.Contains("ready?", Host.Labels);
 		PlayUntil(() => Host.Labels.Count == 0);
 		Assert.True(phone.mechMode && manager.zenMode);
 		Run(0.3f);
