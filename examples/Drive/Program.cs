@@ -32,10 +32,18 @@ public static class Program
 				continue;
 			}
 			Console.WriteLine("> " + string.Join(" ", words));
-			if (!Run(words))
+			try
 			{
-				Console.WriteLine("unknown command or name: " + string.Join(" ", words));
-				continue;
+				if (!Run(words))
+				{
+					Console.WriteLine("unknown command or name: " + string.Join(" ", words));
+					continue;
+				}
+			}
+			catch (Exception e)
+			{
+				// As Unity would, the host reports a script's error and goes on.
+				Console.WriteLine("error in a script: " + e.Message);
 			}
 			Print();
 		}
