@@ -219,6 +219,18 @@ public class DrivingTests : Scene
 	}
 
 	[Fact]
+	public void TheLifeCounterScrollsTextWiderThanItsWindow()
+	{
+		LifeCounter counter = GameObject.Find("LifeCounter").GetComponent<LifeCounter>();
+		counter.Width = 4;
+		Run(0.2f);
+		Assert.Equal("CHAR", counter.GetComponent<TextMesh>().text);
+		Run(2f);
+		Assert.NotEqual("CHAR", counter.GetComponent<TextMesh>().text);
+		Assert.Equal(4, counter.GetComponent<TextMesh>().text.Length);
+	}
+
+	[Fact]
 	public void TheGameOverObjectsSilenceFollowBurnAndLoadTheGameOverScreen()
 	{
 		Host.Frame(1f / 30f);
