@@ -288,6 +288,7 @@ public class DrivingManager : MonoBehaviour
 	protected virtual void transition()
 	{
 		StatManager.nextScene = this.NextScene;
+		StatManager.lives = this.Lives;
 		Application.LoadLevel("ResultsScreen");
 	}
 

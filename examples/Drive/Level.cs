@@ -171,7 +171,7 @@ public static class Level
 		progress.Goal = Make("Goal", progress.transform);
 		progress.Goal.transform.localPosition = new Vector3(5, 0, 0);
 
-		PauseController pause = Add<PauseController>("Pause");
+		PauseController pause = Add<PauseController>("Pause", manager.DashboardObject.transform);
 		pause.gameObject.AddComponent<SpriteRenderer>();
 		pause.gameObject.AddComponent<BoxCollider2D>();
 		pause.PausedImage = Blank<Sprite>("pause");

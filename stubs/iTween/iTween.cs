@@ -310,7 +310,8 @@ public class iTween : MonoBehaviour
 		return CameraFadeAdd(texture, 0);
 	}
 
-	// The screen-covering fade object, made once per scene; it starts clear.
+	// The screen-covering fade object, made once per scene; it starts white and clear, so
+	// fading its alpha shows the texture's colour and ColorTo tints it.
 	public static GameObject CameraFadeAdd(Texture2D texture, int depth)
 	{
 		if (!cameraFade)
@@ -320,7 +321,7 @@ public class iTween : MonoBehaviour
 		}
 		GUITexture fade = cameraFade.GetComponent<GUITexture>();
 		fade.texture = texture;
-		fade.color = Color.clear;
+		fade.color = new Color(1, 1, 1, 0);
 		return cameraFade;
 	}
 

@@ -201,6 +201,13 @@ public class DrivingTests : Scene
 		Run(3.2f);
 		Assert.Equal("ResultsScreen", Application.loadedLevelName);
 		Assert.Equal("Level2", StatManager.nextScene);
+		Assert.Equal(3, StatManager.lives);
+		// The next level's start scores 2 texts and 3 lives: floor(3 × 1.75) = 5.
+		StatManager.textsSent = 2;
+		Host.RegisterScene("Level2", () => Level.Build());
+		Application.LoadLevel(StatManager.nextScene);
+		Run(0.1f);
+		Assert.Equal(5, StatManager.lastScore);
 	}
 
 	[Fact]

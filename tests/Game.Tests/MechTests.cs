@@ -49,7 +49,12 @@ public class MechTests : Scene
 		Assert.True(component.enabled);
 		Assert.Equal(2, handle.transform.position.x, 2);
 		Assert.Same(handle.ActiveSprite, handle.GetComponent<SpriteRenderer>().sprite);
-		Run(3.4f);
+		GUITexture fade = GameObject.Find("iTween Camera Fade").GetComponent<GUITexture>();
+		Run(2.45f);
+		Assert.Equal(Color.white, fade.color);
+		Run(0.6f);
+		Assert.Equal(Color.black, fade.color);
+		Run(0.35f);
 		Assert.Equal("MechSceneIntro", Application.loadedLevelName);
 	}
 
