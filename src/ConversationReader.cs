@@ -13,8 +13,10 @@ public static class ConversationReader {
 	static void Init()
 	{
 		TextAsset conversationFile = (TextAsset)Resources.Load("source_conversation", typeof(TextAsset));
-		// Splits on '\n' only; Trim then removes any '\r' left at the end of a line.
-		string[] lines = conversationFile.text.Split("\n"[0]);
+		// Splits on '\n' only; Trim then removes any '\r' left at the end of a line. A missing last
+		// newline is added, so the last block is stored as the others are.
+		string text = conversationFile.text.EndsWith("\n") ? conversationFile.text : conversationFile.text + "\n";
+		string[] lines = text.Split("\n"[0]);
 		_conversationPool = new List<Conversation>();
 		Conversation linkedConversation = null;
 		Conversation conversation = new Conversation();

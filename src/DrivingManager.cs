@@ -217,7 +217,7 @@ public class DrivingManager : MonoBehaviour
 		}
 		
 		//Anything we need to move
-		if (Input.GetButton("Fire2")) {
+		if (Input.GetButton("Fire2") && !isGameOver) {
 			//Slow down
 			Time.timeScale = 0.1f;
 		} else {
@@ -358,7 +358,7 @@ public class DrivingManager : MonoBehaviour
 	}
 	
 	void OnCollisionEnter(Collision col) {
-		if (col.rigidbody.GetComponent<NPCCar>())
+		if (col.rigidbody && col.rigidbody.GetComponent<NPCCar>())
 			onCarEnter(col);
 	}
 	
@@ -804,6 +804,8 @@ public class DrivingManager : MonoBehaviour
 	public void DoGameOver(bool explode, Vector3 explosionPoint, float force = 75)
     {
 		isGameOver = true;
+		// Update stops after this frame, so the slow motion that it set is undone now.
+		Time.timeScale = 1f;
 		
 		GameOverObject.SetActive(true);
 		GameOverObject.transform.position = this.transform.position;

@@ -41,7 +41,8 @@ public class LifeCounter : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if(TargetText.Length > Width)
+		// A warning that fits the window still runs the cycle, pausing at both ends, so it ends.
+		if(TargetText.Length > Width || isAltText)
 		{
 			scrollTimer += Time.deltaTime;
 			if(scrollTimer > ScrollSpeed)

@@ -41,7 +41,7 @@ public class NPCCar : MonoBehaviour {
 		    boundRoad.UnattachGameObject();
 		    BindToRoad(manager.GetRoadBehind(boundRoad));
 		  }
-		  else if (manager.GetRoadInFront(boundRoad) != null) {
+		  else if (roadPosition > manager.roadLength && manager.GetRoadInFront(boundRoad) != null) {
 		    roadPosition -= manager.roadLength;
 		    boundRoad.UnattachGameObject();
 		    BindToRoad(manager.GetRoadInFront(boundRoad));

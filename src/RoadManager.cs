@@ -208,6 +208,10 @@ public class RoadManager : MonoBehaviour
         if (Input.GetKeyDown("r"))
         {
             freeRun = !freeRun;
+            if (zenMode)
+            {
+                playerMaxSpeed *= 3f;
+            }
             zenMode = false;
             score = 0;
         }
@@ -605,6 +609,7 @@ public class RoadManager : MonoBehaviour
                     RandomLargeNumber(5, 10),
                     RandomPseudoGaussian(0, 5)
                 );
+                nextRotation.z = storedRotationBehavior.z;
                 storedRotationBehavior.z = roadBehaviorLength;
                 break;
         }

@@ -5,9 +5,8 @@ public class XPositionTween : MonoBehaviour {
 	public bool isActive = false;
 	public AudioClip BumpClip;
 	void OnCollisionEnter(Collision col) {
-		// Only bumps from NPC cars count; this assumes the other collider has a rigidbody, since
-		// col.rigidbody is dereferenced first.
-		if (col.rigidbody.GetComponent<NPCCar>()) {
+		// Only bumps from NPC cars count; a collider without a rigidbody is not a car.
+		if (col.rigidbody && col.rigidbody.GetComponent<NPCCar>()) {
 			DoBump(col);
 		}
 	}

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 
 public class ConversationTests : Scene
@@ -18,6 +20,24 @@ public class ConversationTests : Scene
 		Assert.True(served.IndexOf("*w!where are you") > head);
 		Assert.True(served.IndexOf("*the chips were stale") > head);
 		Assert.Contains("*hey did you feed the cat", served);
+	}
+
+	[Fact]
+	public void TheLastBlockIsKeptWithoutATrailingNewline()
+	{
+		string file = Path.Combine(AppContext.BaseDirectory, "Resources", "source_conversation.txt");
+		string shipped = File.ReadAllText(file);
+		File.WriteAllText(file, "*first\nok\n\n*last\nbye");
+		try
+		{
+			List<string> served = new List<string>(ConversationReader.GetConversation());
+			served.AddRange(ConversationReader.GetConversation());
+			Assert.Contains("bye", served);
+		}
+		finally
+		{
+			File.WriteAllText(file, shipped);
+		}
 	}
 
 	[Fact]

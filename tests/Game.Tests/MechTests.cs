@@ -224,6 +224,9 @@ public class GateRunnerTests : Scene
 		Assert.Equal(20, runner.playerMaxSpeed);
 		Key("z");
 		Assert.Equal(60, runner.playerMaxSpeed);
+		Key("z");
+		Key("r");
+		Assert.Equal(60, runner.playerMaxSpeed);
 		Key("m");
 		Host.SetButton("Fire1", true);
 		Host.Frame(1f / 30f);
