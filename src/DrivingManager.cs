@@ -728,6 +728,7 @@ public class DrivingManager : MonoBehaviour
 					RandomLargeNumber(5, 10),
 					RandomPseudoGaussian(0,5)
 				);
+				nextRotation.z = storedRotationBehavior.z;
 				storedRotationBehavior.z = roadBehaviorLength;
 				break;
 		}
