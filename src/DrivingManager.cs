@@ -444,12 +444,12 @@ public class DrivingManager : MonoBehaviour
 
     public PowerDown createPowerDown(Road parentRoad)
     {
-        PowerDown gate = (PowerDown)(GameObject.Instantiate(powerdownPreFab));
-        gate.transform.rotation = parentRoad.transform.rotation;
-        gate.transform.position = parentRoad.transform.position
+        PowerDown powerDown = (PowerDown)(GameObject.Instantiate(powerdownPreFab));
+        powerDown.transform.rotation = parentRoad.transform.rotation;
+        powerDown.transform.position = parentRoad.transform.position
             + (parentRoad.transform.forward * roadLength / 2)
             + (parentRoad.transform.up * UnityEngine.Random.Range(1, 3.5f));
-        return gate;
+        return powerDown;
     }
 	
 	public virtual Tunnel CreateTunnel(Road parentRoad) {
@@ -465,14 +465,14 @@ public class DrivingManager : MonoBehaviour
 		NPCCar robotCar = (NPCCar)(GameObject.Instantiate(carPreFab));
         // The integer overload excludes the upper bound, so the lane is -1, 0 or 1, which gives an
         // offset of -2.25, 0 or 2.25.
-        float i = UnityEngine.Random.Range(-1, 2);
-        i *= 2.25f;
+        float xOffset = UnityEngine.Random.Range(-1, 2);
+        xOffset *= 2.25f;
 		robotCar.transform.rotation = parentRoad.transform.rotation;
 		robotCar.transform.position = parentRoad.transform.position 
 			+ (parentRoad.transform.forward * roadLength / 2)
-			+ (parentRoad.transform.right * i);
+			+ (parentRoad.transform.right * xOffset);
 
-        robotCar.xOffset = i;
+        robotCar.xOffset = xOffset;
 		return robotCar;
 	}
 	
@@ -789,11 +789,11 @@ public class DrivingManager : MonoBehaviour
 	public void UpdateBackground() {
 		backgroundHue = backgroundHue + (playerCurrentSpeed * backgroundSpeedAdjust * Time.deltaTime);
 		backgroundHue = backgroundHue % 360;
-		float multiply = Mathf.Clamp(playerCurrentSpeed / playerMaxSpeed, 0f, 1f);
+		float speedRatio = Mathf.Clamp(playerCurrentSpeed / playerMaxSpeed, 0f, 1f);
 		// Saturation stays at zero until the speed ratio passes about 0.59 (sqrt 0.35) and is full
 		// by about 0.92.
-		float adjust = Mathf.Clamp(2 * (multiply*multiply - 0.35f), 0f, 1f);   
-		gameCamera.backgroundColor = HSBColor.ToColor(backgroundHue,adjust,0.3f+(0.7f*multiply));
+		float saturation = Mathf.Clamp(2 * (speedRatio*speedRatio - 0.35f), 0f, 1f);   
+		gameCamera.backgroundColor = HSBColor.ToColor(backgroundHue,saturation,0.3f+(0.7f*speedRatio));
 	}
 	
 	public void PlaySound(AudioClip sound) {

@@ -140,15 +140,15 @@ public class MechDrivingManager : DrivingManager
 
     public override Tunnel CreateTunnel(Road parentRoad)
     {
-        Tunnel gate = (Tunnel)Instantiate(tunnelPrefab);
-        gate.transform.localEulerAngles = new Vector3(270f, 280f, 0f);
+        Tunnel tunnel = (Tunnel)Instantiate(tunnelPrefab);
+        tunnel.transform.localEulerAngles = new Vector3(270f, 280f, 0f);
         // The tunnel is placed in the road's local space and then unparented, so it keeps its
         // world pose but does not move or die with the tile.
-        gate.transform.parent = parentRoad.transform;
-        gate.transform.localPosition = new Vector3(0f, -0.25f, 30.5f);
-        gate.transform.parent = null;
-        _mech = gate.gameObject;
-        return gate;
+        tunnel.transform.parent = parentRoad.transform;
+        tunnel.transform.localPosition = new Vector3(0f, -0.25f, 30.5f);
+        tunnel.transform.parent = null;
+        _mech = tunnel.gameObject;
+        return tunnel;
     }
 
     public void CreateTurrets(Road parentRoad)

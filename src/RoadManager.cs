@@ -359,12 +359,12 @@ public class RoadManager : MonoBehaviour
 
     public PowerDown createPowerDown(Road parentRoad)
     {
-        PowerDown gate = (PowerDown)Instantiate(powerdownPreFab);
-        gate.transform.rotation = parentRoad.transform.rotation;
-        gate.transform.position = parentRoad.transform.position
+        PowerDown powerDown = (PowerDown)Instantiate(powerdownPreFab);
+        powerDown.transform.rotation = parentRoad.transform.rotation;
+        powerDown.transform.position = parentRoad.transform.position
             + parentRoad.transform.forward * roadLength / 2
             + parentRoad.transform.up * UnityEngine.Random.Range(1, 3.5f);
-        return gate;
+        return powerDown;
     }
 
     //Provide procedural Road creation
@@ -379,15 +379,15 @@ public class RoadManager : MonoBehaviour
         else
         {
             Road lastRoad = roads[roads.Count - 1];
-            Vector3 positionDelta = lastRoad.transform.position;
+            Vector3 newPosition = lastRoad.transform.position;
             Vector3 roadForward = lastRoad.transform.forward;
             // Each new tile starts where the previous tile's forward axis ends, one roadLength
             // away.
             roadForward.x *= roadLength;
             roadForward.y *= roadLength;
             roadForward.z *= roadLength;
-            positionDelta += roadForward;
-            road.transform.position = new Vector3(positionDelta.x, positionDelta.y, positionDelta.z);
+            newPosition += roadForward;
+            road.transform.position = new Vector3(newPosition.x, newPosition.y, newPosition.z);
 
             // This starts from the stored angles rather than transform.eulerAngles, which Unity
             // would renormalise and make the sums drift.
@@ -499,8 +499,8 @@ public class RoadManager : MonoBehaviour
             }
             else
             {
-                PowerDown gate = createPowerDown(nextRoad);
-                nextRoad.SetAttachedGameObject(gate.gameObject);
+                PowerDown powerDown = createPowerDown(nextRoad);
+                nextRoad.SetAttachedGameObject(powerDown.gameObject);
             }
 
             //Next Gate
@@ -668,10 +668,10 @@ public class RoadManager : MonoBehaviour
         backgroundHue += playerCurrentSpeed * backgroundSpeedAdjust * Time.deltaTime;
         backgroundHue = backgroundHue % 360;
 
-        float alpha = Mathf.Clamp(playerCurrentSpeed / playerMaxSpeed, 0, 1);
+        float speedRatio = Mathf.Clamp(playerCurrentSpeed / playerMaxSpeed, 0, 1);
         // Saturation stays 0 until speed passes about 59% of max, then rises to full at max.
-        float saturation = Mathf.Clamp(2 * (alpha * alpha - 0.35f) , 0, 1);
-        float brightness = 0.3f + 0.7f * alpha;
+        float saturation = Mathf.Clamp(2 * (speedRatio * speedRatio - 0.35f) , 0, 1);
+        float brightness = 0.3f + 0.7f * speedRatio;
         gameCamera.backgroundColor = HSBColor.ToColor(backgroundHue, saturation, brightness);
     }
 

@@ -363,9 +363,9 @@ public class TextingInterface : MonoBehaviour
 		{
 			// Drawing from agenda and removing each pick keeps the targets distinct; it requires
 			// numTargets <= Width*Height or Random.Range(0,0) hits an empty list.
-			int index2 = agenda[UnityEngine.Random.Range(0, agenda.Count)];
-			agenda.Remove(index2);
-			CurrentTargets.Add (TouchTargets[index2]);
+			int targetIndex = agenda[UnityEngine.Random.Range(0, agenda.Count)];
+			agenda.Remove(targetIndex);
+			CurrentTargets.Add (TouchTargets[targetIndex]);
 			
       CurrentTargets[index].gameObject.SetActive(true);
 			// Colors run from yellow at the first target toward red, never fully red because
