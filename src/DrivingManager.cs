@@ -521,7 +521,7 @@ public class DrivingManager : MonoBehaviour
 				case RoadType.Reverse:
 					// Progress through the behaviour goes from 0 up to nearly 1; a full sine
 					// period swings the turn one way and then back again.
-					float f = ((storedRotationBehavior.z - roadBehaviorLength) / (storedRotationBehavior.z * 1));
+					float f = ((storedRotationBehavior.z - roadBehaviorLength) / storedRotationBehavior.z);
 					f = Mathf.Sin(f * 2 * Mathf.PI);
 					currentR.x += storedRotationBehavior.x * f;
 					currentR.y += storedRotationBehavior.y * f;
@@ -531,7 +531,7 @@ public class DrivingManager : MonoBehaviour
 					currentR += nextRotation;
 					break;
 				case RoadType.Funnel:
-					float f1 = ((storedRotationBehavior.z - roadBehaviorLength) / (storedRotationBehavior.z * 1));
+					float f1 = ((storedRotationBehavior.z - roadBehaviorLength) / storedRotationBehavior.z);
 					// Half a sine period, so the turn rises and falls back to zero without
 					// reversing.
 					f1 = Mathf.Sin(f1 * Mathf.PI);
@@ -645,7 +645,7 @@ public class DrivingManager : MonoBehaviour
 	
 	public void GetNewEffect() {
 		roadBehaviorLength = 0;
-		currentBehavior = ((RoadBehavior)WeightedRandomPicker.PickFromList(RoadBehaviors)).type;
+		currentBehavior = WeightedRandomPicker.PickFromList(RoadBehaviors).type;
 		
 		switch (currentBehavior) {
 			case RoadType.Flat:

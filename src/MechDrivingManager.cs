@@ -128,8 +128,8 @@ public class MechDrivingManager : DrivingManager
 
         // The float range spans -lanes/2 to lanes/2, then the next line rescales it to -minLaneX
         // to minLaneX, so the car's lateral position is continuous rather than snapped to a lane.
-        float laneIndex = UnityEngine.Random.Range((float)-lanes / 2f, (float)lanes / 2f);
-        laneIndex *= minLaneX / ((float)lanes / 2f);
+        float laneIndex = UnityEngine.Random.Range(-lanes / 2f, lanes / 2f);
+        laneIndex *= minLaneX / (lanes / 2f);
         car.transform.rotation = parentRoad.transform.rotation;
         car.transform.position = parentRoad.transform.position + parentRoad.transform.forward * roadLength / 2f
             + parentRoad.transform.right * laneIndex;

@@ -412,8 +412,8 @@ public class RoadManager : MonoBehaviour
 
                     // The phase goes from 0 to 1 as the remaining length counts down, so one full
                     // sine turns the road out and back. Funnel uses half a sine, a single swell.
-                    float mod = (storedRotationBehavior.z - roadBehaviorLength) / (storedRotationBehavior.z * 1.0f);
-                    mod = (float)(Mathf.Sin(mod * 2.0f * Mathf.PI));
+                    float mod = (storedRotationBehavior.z - roadBehaviorLength) / storedRotationBehavior.z;
+                    mod = Mathf.Sin(mod * 2.0f * Mathf.PI);
 
                     roadEuler.x += storedRotationBehavior.x * mod;
                     roadEuler.y += storedRotationBehavior.y * mod;
@@ -428,8 +428,8 @@ public class RoadManager : MonoBehaviour
 
                 case RoadType.Funnel:
 
-                    float modY = (storedRotationBehavior.z - roadBehaviorLength) / (storedRotationBehavior.z * 1.0f);
-                    modY = (float)(Mathf.Sin(modY *  Mathf.PI));
+                    float modY = (storedRotationBehavior.z - roadBehaviorLength) / storedRotationBehavior.z;
+                    modY = Mathf.Sin(modY *  Mathf.PI);
 
                     roadEuler.x += storedRotationBehavior.x * modY;
                     roadEuler.y += storedRotationBehavior.y * modY;
