@@ -498,12 +498,12 @@ public class DrivingManager : MonoBehaviour
 			//And modify the set the next road at the end
 			previousRoadPosition += previousRoadForward;
 			
-			road.transform.position = new Vector3(previousRoadPosition.x,previousRoadPosition.y,previousRoadPosition.z);
+			road.transform.position = previousRoadPosition;
 			
 			//Now we need to play around with a rotation
-			Vector3 currentR = new Vector3(previousRoad.GetEulerAngle().x,previousRoad.GetEulerAngle().y,previousRoad.GetEulerAngle().z);
+			Vector3 currentR = previousRoad.GetEulerAngle();
 			
-			Vector3 previousR = new Vector3(currentR.x, currentR.y, currentR.z);
+			Vector3 previousR = currentR;
 			
 			switch (currentBehavior) {
 				case RoadType.Flat:

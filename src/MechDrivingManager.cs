@@ -61,8 +61,7 @@ public class MechDrivingManager : DrivingManager
         hitFlash.renderer.material.color = Color.red;
         iTween.FadeTo(hitFlash, iTween.Hash("amount", 0, "time", 1, "easetype", iTween.EaseType.easeOutCubic));
 
-        Rigidbody hit = col.rigidbody;
-        NPCCar hitCar = hit.GetComponent<NPCCar>();
+        NPCCar hitCar = col.rigidbody.GetComponent<NPCCar>();
         // The car is unbound from the road before it is destroyed, so the road no longer refers to
         // it.
         hitCar.UnbindFromRoad();

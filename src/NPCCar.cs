@@ -68,11 +68,11 @@ public class NPCCar : MonoBehaviour {
         
         // Height and lateral offset follow the blended road axes, so the car stays on the surface
         // through bends.
-        Vector3 roadUpVector = new Vector3(tempY.x, tempY.y, tempY.z);
+        Vector3 roadUpVector = tempY;
         roadUpVector.Normalize();
         roadUpVector *= carHeight;
         
-        Vector3 roadRightVector = new Vector3(tempX.x, tempX.y, tempX.z);
+        Vector3 roadRightVector = tempX;
         roadRightVector.Normalize();
         roadRightVector *= xOffset;
         

@@ -387,11 +387,11 @@ public class RoadManager : MonoBehaviour
             roadForward.y *= roadLength;
             roadForward.z *= roadLength;
             newPosition += roadForward;
-            road.transform.position = new Vector3(newPosition.x, newPosition.y, newPosition.z);
+            road.transform.position = newPosition;
 
             // This starts from the stored angles rather than transform.eulerAngles, which Unity
             // would renormalise and make the sums drift.
-            Vector3 roadEuler = new Vector3(lastRoad.GetEulerAngle().x, lastRoad.GetEulerAngle().y, lastRoad.GetEulerAngle().z);
+            Vector3 roadEuler = lastRoad.GetEulerAngle();
 
             switch (currentBehavior)
             {

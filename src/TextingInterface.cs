@@ -323,10 +323,9 @@ public class TextingInterface : MonoBehaviour
     
     // Create a list to chose from
 		List<int> agenda = new List<int>();
-		for(int IndexList = 0; IndexList < TouchTargets.Count; IndexList++)
+		for(int index = 0; index < TouchTargets.Count; index++)
 		{
-			int Index = IndexList;
-			agenda.Add(Index);
+			agenda.Add(index);
 		}
     
     // Clear out the current targets

@@ -39,13 +39,10 @@ public class XPositionTween : MonoBehaviour {
 				}
 			}
 			else {
-				Rigidbody otherrigidbody = col.rigidbody;
-
-
-				NPCCar otherbody = otherrigidbody.GetComponent<NPCCar>();
+				NPCCar otherCar = col.rigidbody.GetComponent<NPCCar>();
 				// A car in the centre lane pushes the player to the left or right lane, and a car
 				// off centre pushes the player back to the centre.
-				if (otherbody.xOffset == 0.0f) {
+				if (otherCar.xOffset == 0.0f) {
 					if (manager.playerXPosition <= 0.0f) {
 						BeginTween(manager.playerXPosition, -2.0f, 0.5f);	
 					} else {
